@@ -61,8 +61,9 @@ public class OnlineGameplay : Photon.MonoBehaviour
         ResetAll();
         controls.interactable = false;
 
-        // Allows 2 seconds for Photon to connect; Connect only cancels its repeats once it is
-        // ready.
+        // Starts connecting and allows 2 seconds for it; Connect runs once and does nothing if
+        // Photon is not ready by then.
+        PhotonNetwork.ConnectUsingSettings("1.0");
         Invoke("Connect", 2.0f);
 
     }

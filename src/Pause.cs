@@ -14,17 +14,18 @@ public class Pause : BaseMenu
         Time.timeScale = 1;
         GameManager.Instance.pause.SetActive(false);
         
-        // Only the first active gameplay panel in this order is re-shown; online also re-shows
-        // gameOver, as it does on entry.
+        // Only the first match in this order is re-shown. Practice and online are found by their
+        // shown striker, since their pause hides their panel; online also re-shows gameOver, as it
+        // does on entry.
         if (GameManager.Instance.offlineGameplay.activeSelf == true)
         {
             GameManager.Instance.offlineGameplay.SetActive(true);
         }
-        else if (GameManager.Instance.gameplay.activeSelf == true)
+        else if (Gameplay.Instance != null && Gameplay.Instance.striker.activeSelf == true)
         {
             GameManager.Instance.gameplay.SetActive(true);
         }
-        else if (GameManager.Instance.onlineGameplay.activeSelf == true)
+        else if (OnlineGameplay.Instance != null && OnlineGameplay.Instance.striker.activeSelf == true)
         {
             GameManager.Instance.onlineGameplay.SetActive(true);
             GameManager.Instance.gameOver.SetActive(true);

@@ -92,6 +92,7 @@ public class Scene
         gameplay.pieces = pieces;
         gameplay.striker = freeStriker;
         gameplay.pause = Controls(practice, freeStriker).gameObject;
+        Button("reset", practice, new Rect(0, 900, 100, 100));
 
         GameObject twoPlayer = Panel("twoPlayer");
         OfflineGameplay offline = twoPlayer.AddComponent<OfflineGameplay>();

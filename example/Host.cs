@@ -98,7 +98,7 @@ public class Host
     /// <summary>A hidden slider, or one in a group that takes no input, does not move.</summary>
     void Slide(Slider slider, float value)
     {
-        bool blocked = scene.objects.Any(o => Scene.Root(slider.gameObject, o) && o.GetComponent<CanvasGroup>() is CanvasGroup g && !g.interactable);
+        bool blocked = scene.objects.Any(o => Scene.Under(slider.gameObject, o) && o.GetComponent<CanvasGroup>() is CanvasGroup g && !g.interactable);
         if (!slider.gameObject.activeInHierarchy || !slider.interactable || blocked)
         {
             throw new ArgumentException("slider " + slider.name + " is not shown or takes no input");
@@ -110,8 +110,8 @@ public class Host
     /// <summary>What the physics reports: the object leaves a pocket or the bound of its own board.</summary>
     void Leave(GameObject obj, string tag)
     {
-        GameObject board = scene.objects.First(o => o.transform.parent == null && Scene.Root(obj, o));
-        GameObject trigger = scene.objects.First(o => o.tag == tag && Scene.Root(o, board));
+        GameObject board = scene.objects.First(o => o.transform.parent == null && Scene.Under(obj, o));
+        GameObject trigger = scene.objects.First(o => o.tag == tag && Scene.Under(o, board));
         obj.SendMessage("OnTriggerExit", trigger.GetComponent<Collider>());
     }
 
@@ -122,7 +122,7 @@ public class Host
         foreach (GameObject panel in scene.panels.Where(o => o.activeSelf))
         {
             screen += panel.name + (panel.GetComponent<MonoBehaviour>() == null ? string.Format(" (turned {0:F0})", panel.transform.rotation.eulerAngles.y) : "") + ":";
-            foreach (GameObject o in scene.objects.Where(o => o != panel && o.activeInHierarchy && Scene.Root(o, panel)))
+            foreach (GameObject o in scene.objects.Where(o => o != panel && o.activeInHierarchy && Scene.Under(o, panel)))
             {
                 if (o.GetComponent<Text>() is Text text)
                 {

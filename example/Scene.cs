@@ -149,12 +149,12 @@ public class Scene
     /// <summary>The object of that name, the shown one first.</summary>
     public GameObject Find(string name, GameObject under = null)
     {
-        IEnumerable<GameObject> named = objects.Where(o => o.name == name && (under == null || Root(o, under)));
+        IEnumerable<GameObject> named = objects.Where(o => o.name == name && (under == null || Under(o, under)));
         return named.FirstOrDefault(o => o.activeInHierarchy) ?? named.FirstOrDefault() ?? throw new ArgumentException("no object named " + name);
     }
 
-    /// <summary>Whether the object stands under the ancestor (the topmost one when none is named).</summary>
-    public static bool Root(GameObject o, GameObject ancestor)
+    /// <summary>Whether the object is the ancestor or stands under it.</summary>
+    public static bool Under(GameObject o, GameObject ancestor)
     {
         for (Transform t = o.transform; t != null; t = t.parent)
         {

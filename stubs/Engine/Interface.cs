@@ -51,7 +51,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The active controls whose screen rectangle holds the point.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
-            foreach (UI.Selectable control in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<UI.Selectable>())
+            foreach (UI.Selectable control in Engine.ActiveComponents().OfType<UI.Selectable>())
             {
                 if (control.screenRect.Contains(eventData.position))
                 {

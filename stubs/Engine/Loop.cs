@@ -130,7 +130,13 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Active()
         {
-            return Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Behaviours()).Where(b => b.enabled);
+            return ActiveComponents().OfType<MonoBehaviour>().Where(b => b.enabled);
+        }
+
+        /// <summary>The components of the active objects, in the order the objects were made.</summary>
+        internal static IEnumerable<Component> ActiveComponents()
+        {
+            return Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components);
         }
 
         internal static void Awake(MonoBehaviour behaviour)

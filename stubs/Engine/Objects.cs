@@ -55,7 +55,7 @@ namespace UnityEngine
         /// <summary>The first component of the type on an active object, or null.</summary>
         public static Object FindObjectOfType(Type type)
         {
-            return Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
+            return Engine.ActiveComponents().FirstOrDefault(type.IsInstanceOfType);
         }
     }
 
@@ -85,7 +85,7 @@ namespace UnityEngine
         /// </summary>
         public void SetActive(bool value)
         {
-            List<GameObject> subtree = Subtree().ToList();
+            List<GameObject> subtree = Subtree();
             List<GameObject> before = subtree.Where(o => o.activeInHierarchy).ToList();
             active = value;
             foreach (GameObject each in subtree)
@@ -144,7 +144,7 @@ namespace UnityEngine
             return components.OfType<MonoBehaviour>();
         }
 
-        internal IEnumerable<GameObject> Subtree()
+        internal List<GameObject> Subtree()
         {
             return Engine.Objects.Where(o => o.IsUnder(this)).ToList();
         }

@@ -135,7 +135,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float nearest = float.MaxValue;
-            foreach (Collider collider in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>())
+            foreach (Collider collider in Engine.ActiveComponents().OfType<Collider>())
             {
                 float? distance = collider.enabled ? collider.Cross(ray) : null;
                 if (distance < nearest)

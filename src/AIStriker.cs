@@ -45,6 +45,7 @@ public class AIStriker : MonoBehaviour {
 			// null check lets this run without an AIGameplay instance.
 			transform.position = startPosition;
 
+			StopCoroutine ("CheckTurn");
 			if(AIGameplay.Instance != null)
 				AIGameplay.Instance.SwitchTurn();
 

@@ -2,12 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Closing hides only this panel; the main menu is not re-shown here.
+/// Closing hides this panel and shows the main menu again.
 /// </summary>
 public class Instructions : BaseMenu
 {
     public void CloseClicked()
     {
         GameManager.Instance.instructions.SetActive(false);
+        GameManager.Instance.mainMenu.SetActive(true);
     }
 }

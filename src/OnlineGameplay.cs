@@ -61,10 +61,10 @@ public class OnlineGameplay : Photon.MonoBehaviour
         ResetAll();
         controls.interactable = false;
 
-        // Starts connecting and allows 2 seconds for it; Connect runs once and does nothing if
-        // Photon is not ready by then.
         PhotonNetwork.ConnectUsingSettings("1.0");
-        Invoke("Connect", 2.0f);
+        // Allows 2 seconds for Photon to connect; Connect only cancels its repeats once it is
+        // ready.
+        InvokeRepeating("Connect", 2.0f, 2.0f);
 
     }
 
@@ -115,18 +115,15 @@ public class OnlineGameplay : Photon.MonoBehaviour
         }
 
 
-        // The flag that is false is set true here, so WaitForTurn afterwards sees only the other
-        // one false.
+        // WaitForTurn sets the flags and calls SwitchTurn2 once the striker is handed back.
         if(player1 == false)
         {
             StartCoroutine("WaitForTurn");
-            player1 = true;
         }
 
         else if(player2 == false)
         {
             StartCoroutine("WaitForTurn");
-            player2 = true;
             
         }
         

@@ -35,6 +35,7 @@ public class OnlineStriker : MonoBehaviour
             transform.position = startPosition;
             if (OnlineGameplay.Instance != null)
             {
+                StopCoroutine("CheckTurn");
                 OnlineGameplay.Instance.SwitchTurn();
             }
         }

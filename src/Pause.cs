@@ -83,11 +83,18 @@ public class Pause : BaseMenu
     {
         Time.timeScale = 1;
         // Same order as CharacterSelection.Play: computer first, then multiplayer, otherwise
-        // practice.
+        // practice. Online, found by its shown striker as in ResumeClicked, comes before
+        // multiplayer, which it also sets; its panel is shown first, as its own Restart runs on it.
         if (GameManager.Instance.ai == true)
         {
             AIGameplay.Instance.ResetAll();
             GameManager.Instance.aiGameplay.SetActive(true);
+        }
+        else if (OnlineGameplay.Instance != null && OnlineGameplay.Instance.striker.activeSelf == true)
+        {
+            GameManager.Instance.onlineGameplay.SetActive(true);
+            GameManager.Instance.gameOver.SetActive(true);
+            OnlineGameplay.Instance.Restart();
         }
         else if(GameManager.Instance.multiplayer==true)
         {

@@ -35,6 +35,7 @@ public class Striker : MonoBehaviour
             transform.position = startPosition;
             if (OfflineGameplay.Instance !=null)
             {
+                StopCoroutine("CheckTurn");
                 OfflineGameplay.Instance.SwitchTurn();
             }
         }

@@ -36,6 +36,7 @@ public class JobTests : Play
         Assert.True(Manager.instructions.activeSelf);
         Do("click instructions CloseClicked");
         Assert.False(Manager.instructions.activeSelf);
+        Assert.True(Manager.mainMenu.activeSelf);
     }
 
     [Fact]
@@ -136,7 +137,8 @@ public class JobTests : Play
         Do("click striker Strike", "pocket white1", "wait 3.1");
         Assert.True(game.player2);
         Assert.Equal("Player 2 Points: 20", game.p2.text);
-        Do("wait 1", "pocket striker");
+        // A foul during player 2's shot: the turn passes and stays past the shot's 3 s check.
+        Do("wait 1", "click striker Strike", "pocket striker", "wait 3.1");
         Assert.Contains("plays once foul", Log);
         Assert.True(game.player1);
     }
@@ -174,10 +176,16 @@ public class JobTests : Play
         Assert.True(game.player2);
         Do("slide power 0.4", "slide rotation 270", "click striker Strike", "pocket white1", "wait 3.1");
         Assert.Equal("Player 2 Points: 20", game.p2.text);
+        Assert.Equal("Player 1 Points: 0", game.p1.text);
         Do("click striker Strike", "wait 7");
         Assert.Equal(180, Find("onlineBoard").transform.rotation.eulerAngles.y, 1);
         Assert.Equal(1, view.ownerId);
         Assert.False(game.controls.interactable);
+        Do("click striker TransferOwnership 2", "wait 2.1");
+        Assert.True(game.controls.interactable);
+        Do("click striker Strike", "pocket white2", "wait 3.1");
+        Assert.Equal("Player 2 Points: 40", game.p2.text);
+        Assert.Equal("Player 1 Points: 0", game.p1.text);
         Do("click online QuitClicked");
         Assert.Null(PhotonNetwork.room);
         Assert.True(Manager.mainMenu.activeSelf);

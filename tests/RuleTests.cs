@@ -107,14 +107,34 @@ public class RuleTests : Play
         Assert.True(AIGameplay.Instance.player2);
     }
 
+    [Fact]
+    public void APlayersFoulGivesTheComputerItsTurn()
+    {
+        Enter("computer");
+        Do("click striker Strike", "wait 0.5", "pocket striker", "wait 3.1");
+        Assert.True(AIGameplay.Instance.player2);
+        Assert.False(AIGameplay.Instance.strike.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnOnlineFoulTurnsTheBoardAndHandsOverOnce()
+    {
+        Do("open");
+        Enter("online");
+        Do("wait 2", "click striker TransferOwnership 2", "wait 2.1", "click striker Strike", "pocket striker", "wait 8");
+        Assert.Equal(180, Find("onlineBoard").transform.rotation.eulerAngles.y, 1);
+        Assert.Equal(1, Find("striker").GetComponent<PhotonView>().ownerId);
+    }
+
     [Theory]
     [InlineData("practice")]
     [InlineData("twoPlayer")]
     [InlineData("computer")]
+    [InlineData("online")]
     public void PauseRestartResetsTheMode(string mode)
     {
         Enter(mode);
-        Do("click striker Strike", "pocket white1", "click " + mode + " PauseClicked", "click pause RestartClicked", "wait 1");
+        Do("click striker Strike", "pocket white1", "click " + mode + " PauseClicked", "click pause RestartClicked", "wait 2.1");
         Assert.Equal(1, Time.timeScale);
         Assert.True(Find(mode).activeSelf);
         Assert.False(Manager.pause.activeSelf);
@@ -157,6 +177,18 @@ public class RuleTests : Play
         Assert.False(Manager.pause.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(mode == "online", Manager.gameOver.activeSelf);
+    }
+
+    [Fact]
+    public void OnlineKeepsConnectingUntilTheServiceIsReady()
+    {
+        Enter("online");
+        PhotonServer.Reset();
+        Do("wait 2.5");
+        Assert.Null(PhotonNetwork.room);
+        PhotonNetwork.ConnectUsingSettings("1.0");
+        Do("wait 2");
+        Assert.Equal(1, PhotonNetwork.room.PlayerCount);
     }
 
     [Fact]

@@ -32,6 +32,7 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string name;
             public double at;
+            public double repeat;
         }
 
         class Routine
@@ -115,6 +116,12 @@ namespace UnityEngine
             {
                 if (Invokes.Remove(call))
                 {
+                    // A repeat is queued before the call, so a CancelInvoke in the call ends it too.
+                    if (call.repeat > 0)
+                    {
+                        call.at += call.repeat;
+                        Invokes.Add(call);
+                    }
                     Send(call.owner, call.name);
                 }
             }

@@ -202,6 +202,12 @@ namespace UnityEngine
             Engine.Invokes.Add(new Engine.Call { owner = this, name = methodName, at = Engine.scaledTime + time });
         }
 
+        /// <summary>As Invoke, then again every repeatRate seconds until CancelInvoke ends it.</summary>
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Engine.Invokes.Add(new Engine.Call { owner = this, name = methodName, at = Engine.scaledTime + time, repeat = repeatRate });
+        }
+
         public void CancelInvoke(string methodName)
         {
             Engine.Invokes.RemoveAll(c => c.owner == this && c.name == methodName);

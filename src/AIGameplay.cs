@@ -52,9 +52,8 @@ public class AIGameplay : BaseMenu
 
         else
         {
-            // This destroys the existing Instance, not this object, so the newest AIGameplay keeps
-            // running while Instance still points at the old one.
-            Destroy(Instance);
+            // A second AIGameplay removes itself, so Instance stays the first one.
+            Destroy(this);
         }
         ResetAll();
     }
@@ -207,7 +206,9 @@ public class AIGameplay : BaseMenu
             p2.text = "CPU Points: " + player2Points.ToString();
 
             // When the CPU scores, it shoots again: a fresh positioning is scheduled without any
-            // change of turn.
+            // change of turn. A second pocketing in the same shot replaces the one scheduled, so
+            // the CPU still shoots once.
+            CancelInvoke("SetAIPosition");
             Invoke("SetAIPosition", 5.0f);
 
         }
@@ -220,6 +221,8 @@ public class AIGameplay : BaseMenu
         // Match ends at 19 pocketings; a tie and each win branch write different texts.
         if (pieceCount == 19)
         {
+            // The match is over, so a CPU shot scheduled by this pocketing is called off.
+            CancelInvoke("SetAIPosition");
 
             striker.SetActive(false);
             turnBox.SetActive(true);
@@ -336,6 +339,12 @@ public class AIGameplay : BaseMenu
         p1.color = Color.red;
         p2.color = Color.white;
         player2 = false;
+        // Player 1 starts, so the controls that SwitchTurn hid for the CPU's turn come back.
+        offlineStriker.power.gameObject.SetActive(true);
+        offlineStriker.position.gameObject.SetActive(true);
+        offlineStriker.rotation.gameObject.SetActive(true);
+        pause.interactable = true;
+        strike.gameObject.SetActive(true);
         red = false;
         redattempt = false;
         player1Points = 0;
@@ -372,9 +381,8 @@ public class AIGameplay : BaseMenu
     }
 
     /// <summary>
-    /// Picks the target piece: when a piece is closer than 0.5 to a pocket it becomes the target,
-    /// otherwise a random piece is taken and its distance becomes the new minimum, so the final
-    /// pick depends on the order of the loops.
+    /// Picks the target piece: the piece nearest a pocket, when one is closer than 0.5 to it;
+    /// until one is found, a random piece is taken and its distance becomes the new minimum.
     /// </summary>
     void SetAIPieceToPlay()
     {
@@ -394,7 +402,7 @@ public class AIGameplay : BaseMenu
                     pieceToPlay = piecesOnBoard[p];
                 }
 
-                else if(dis >= minimum)
+                else if(minimum >= 0.5f)
                 {
                     randPiecePick = Random.Range(0, piecesOnBoard.Length);
                     pieceToPlay = piecesOnBoard[randPiecePick];

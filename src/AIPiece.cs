@@ -38,6 +38,8 @@ public class AIPiece : MonoBehaviour {
 	public void ResetPositionToCenter(){
 	
 		transform.position = new Vector3 (0.0048f,-0.03f,-0.0035f);
+		// Back on the board, so the CPU can aim at it again.
+		transform.tag = "ActivePiece";
 		active = true;
 
 	
@@ -61,13 +63,13 @@ public class AIPiece : MonoBehaviour {
 			if (GameManager.Instance.ai) {
 
 				// With red set, a pieceCount of 18 still scores and clears redattempt. Without
-				// red, only counts below 18 score. Clearing missed keeps the turn with the AI in
-				// AIStriker.CheckTurn.
+				// red, only counts below 18 score, or red itself when it is the last piece left.
+				// Clearing missed keeps the turn with the AI in AIStriker.CheckTurn.
 				if (AIGameplay.Instance.pieceCount <= 18 && AIGameplay.Instance.red == true) {
 					AIGameplay.Instance.missed = false;
 					AIGameplay.Instance.AddPoints (points);
 					AIGameplay.Instance.redattempt = false;
-				} else if (AIGameplay.Instance.pieceCount < 18 && AIGameplay.Instance.red == false) {
+				} else if ((AIGameplay.Instance.pieceCount < 18 || points == 50) && AIGameplay.Instance.red == false) {
 					AIGameplay.Instance.missed = false;
 					AIGameplay.Instance.AddPoints (points);
 

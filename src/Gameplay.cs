@@ -17,7 +17,7 @@ public class Gameplay : BaseMenu
         if (Instance == null)
             Instance = this;
         else
-            Destroy(Instance);
+            Destroy(this);
         
         
         // Start shows the striker and resets the board itself, which covers the first opening when

@@ -36,8 +36,8 @@ public class OfflineGameplay : BaseMenu
         }
         else
         {
-            // This destroys the existing Instance, not this object.
-            Destroy(Instance);
+            // A second OfflineGameplay removes itself, so Instance stays the first one.
+            Destroy(this);
         }
         ResetAll();
     }

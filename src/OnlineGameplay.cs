@@ -42,8 +42,8 @@ public class OnlineGameplay : Photon.MonoBehaviour
 
         else
         {
-            // This destroys the existing Instance, not this object.
-            Destroy(Instance);
+            // A second OnlineGameplay removes itself, so Instance stays the first one.
+            Destroy(this);
         }
 
         striker.SetActive(true);
@@ -77,7 +77,8 @@ public class OnlineGameplay : Photon.MonoBehaviour
         {
             
             SwapOwnership();
-            controls.interactable = true;
+            // The striker went to the other player: the controls stay locked until WaitForTurn.
+            controls.interactable = false;
         }
 
 

@@ -69,7 +69,7 @@ public class OnlinePiece : MonoBehaviour
 
 
                 // A red pocketing is counted while the count is 18 or less; other pieces are
-                // counted only while it is below 18.
+                // counted only while it is below 18, and red as the last piece left at 18.
                 if (OnlineGameplay.Instance.pieceCount <= 18 && OnlineGameplay.Instance.red == true)
                 {
                     OnlineGameplay.Instance.missed = false;
@@ -78,7 +78,7 @@ public class OnlinePiece : MonoBehaviour
                     OnlineGameplay.Instance.redattempt = false;
                 }
 
-                else if (OnlineGameplay.Instance.pieceCount < 18 && OnlineGameplay.Instance.red == false)
+                else if ((OnlineGameplay.Instance.pieceCount < 18 || points == 50) && OnlineGameplay.Instance.red == false)
                 {
                     OnlineGameplay.Instance.missed = false;
                     OnlineGameplay.Instance.AddPoints(points);

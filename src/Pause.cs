@@ -74,6 +74,7 @@ public class Pause : BaseMenu
         GameManager.Instance.freeStriker.SetActive(false);
         GameManager.Instance.mainMenu.SetActive(true);
         GameManager.Instance.offlineBoard.SetActive(false);
+        GameManager.Instance.onlineBoard.SetActive(false);
         // Brings back the menu backdrop, as MainMenu.Start does.
         GameManager.Instance.aiBoard.SetActive(true);
         FieldOfView.FindObjectOfType<FieldOfView>().F2();

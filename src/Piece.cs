@@ -36,6 +36,7 @@ public class Piece : MonoBehaviour
     public void ResetPositionToCenter()
     {
         transform.position = new Vector3(0.0048f, -0.03f, -0.0035f);
+        transform.tag = "ActivePiece";
         active = true;
     }
 
@@ -55,7 +56,7 @@ public class Piece : MonoBehaviour
             {
                
                 // While red is true a pocket still scores at pieceCount 18; otherwise pieceCount
-                // must be below 18.
+                // must be below 18, unless red itself is the last piece left.
                 if (OfflineGameplay.Instance.pieceCount <=18 && OfflineGameplay.Instance.red == true)
                 {
                     OfflineGameplay.Instance.missed = false; 
@@ -64,7 +65,7 @@ public class Piece : MonoBehaviour
 
                 }
 
-              else if (OfflineGameplay.Instance.pieceCount < 18 && OfflineGameplay.Instance.red == false)
+              else if ((OfflineGameplay.Instance.pieceCount < 18 || points == 50) && OfflineGameplay.Instance.red == false)
                 {
                     OfflineGameplay.Instance.missed = false;
                     OfflineGameplay.Instance.AddPoints(points);

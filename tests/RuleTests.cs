@@ -28,6 +28,7 @@ public class RuleTests : Play
         Assert.Equal(0, (int)game.pieceCount);
         Assert.False((bool)game.red);
         Assert.True(Find("red").transform.position == new Vector3(0.0048f, -0.03f, -0.0035f));
+        Assert.Equal("ActivePiece", Find("red").tag);
         Assert.True((bool)game.player2);
     }
 
@@ -35,7 +36,7 @@ public class RuleTests : Play
     [InlineData("twoPlayer")]
     [InlineData("computer")]
     [InlineData("online")]
-    public void AtEighteenPocketingsOnlyARedGameScores(string mode)
+    public void AtEighteenPocketingsOnlyRedOrARedGameScores(string mode)
     {
         Enter(mode);
         dynamic game = Game(mode);
@@ -43,9 +44,8 @@ public class RuleTests : Play
         Do("pocket white1");
         Assert.Equal(18, (int)game.pieceCount);
         Assert.True((bool)game.missed);
-        game.red = true;
-        Do("pocket black1");
-        // The 19th pocketing ends the match.
+        // Red itself, left last, still scores: the 19th pocketing ends the match.
+        Do("pocket red");
         Assert.False(((GameObject)game.striker).activeSelf);
     }
 
@@ -101,10 +101,30 @@ public class RuleTests : Play
         Enter("computer");
         Do("click striker Strike", "wait 11.2");
         Assert.Equal(2, Count("plays once strike"));
-        Do("pocket white1", "wait 8.1");
+        // Two pocketings in one shot: one more shot, and nothing moves the striker during it.
+        Do("pocket white1", "wait 2.8", "pocket white2", "wait 8.1");
         Assert.Equal(3, Count("plays once strike"));
-        Assert.Equal("CPU Points: 20", AIGameplay.Instance.p2.text);
+        Vector3 struck = Find("striker").transform.position;
+        Do("wait 1");
+        Assert.True(Find("striker").transform.position == struck);
+        Assert.Equal("CPU Points: 40", AIGameplay.Instance.p2.text);
         Assert.True(AIGameplay.Instance.player2);
+    }
+
+    [Fact]
+    public void WhenTheComputerEndsTheMatchItShootsNoMoreAndThePlayerStartsTheNext()
+    {
+        Enter("computer");
+        AIGameplay ai = AIGameplay.Instance;
+        Do("click striker Strike", "wait 11.2");
+        ai.pieceCount = 18;
+        ai.red = true;
+        Do("pocket white1", "wait 6.1");
+        Assert.True(Manager.mainMenu.activeSelf);
+        Assert.False(ai.offlineStriker.aimAssist.activeSelf);
+        Assert.True(Find("striker").transform.position == new Vector3(0, 0.02f, -1.2f));
+        Do("click characterSelection AISelected", "click characterSelection Play", "wait 0.1");
+        Assert.True(ai.strike.gameObject.activeSelf && ai.offlineStriker.power.gameObject.activeSelf && ai.pause.interactable);
     }
 
     [Fact]
@@ -156,7 +176,7 @@ public class RuleTests : Play
         Enter(mode);
         Do("wait 2", "click " + mode + " PauseClicked", "click pause MainMenuClicked");
         Assert.True(Manager.mainMenu.activeSelf && Manager.aiBoard.activeSelf);
-        Assert.False(Manager.pause.activeSelf || Manager.gameplay.activeSelf || Manager.offlineGameplay.activeSelf || Manager.aiGameplay.activeSelf || Manager.offlineBoard.activeSelf);
+        Assert.False(Manager.pause.activeSelf || Manager.gameplay.activeSelf || Manager.offlineGameplay.activeSelf || Manager.aiGameplay.activeSelf || Manager.offlineBoard.activeSelf || Manager.onlineBoard.activeSelf);
         Assert.False(Manager.freeStriker.activeSelf || Manager.offlineStriker.activeSelf || Manager.aiStriker.activeSelf || Find("online").GetComponent<OnlineGameplay>().striker.activeSelf);
         Assert.False(Manager.ai || Manager.multiplayer);
         Assert.Equal(70, Camera.main.fieldOfView);
@@ -200,6 +220,7 @@ public class RuleTests : Play
         Assert.Equal(0, Find("striker").GetComponent<PhotonView>().ownerId);
         Do("join", "wait 0.1");
         Assert.Equal(2, Find("striker").GetComponent<PhotonView>().ownerId);
+        Assert.False(OnlineGameplay.Instance.controls.interactable);
         Assert.All(OnlineGameplay.Instance.pieces, p => Assert.Equal(2, p.GetComponent<PhotonView>().ownerId));
         Do("click online Restart");
         Assert.False(OnlineGameplay.Instance.restart.interactable);

@@ -28,7 +28,7 @@ public class CharacterSelection : BaseMenu
         {
             ConsoliAds.Instance.ShowInterstitial(2);
         }
-        FieldOfView.FindObjectOfType<FieldOfView>().F1();
+        FieldOfView.FindObjectOfType<FieldOfView>().SetGameView();
     }
 
     public void MultiplayerSelected()
@@ -48,7 +48,7 @@ public class CharacterSelection : BaseMenu
         {
             ConsoliAds.Instance.ShowInterstitial(2);
         }
-        FieldOfView.FindObjectOfType<FieldOfView>().F1();
+        FieldOfView.FindObjectOfType<FieldOfView>().SetGameView();
     }
 
     /// <summary>
@@ -91,7 +91,7 @@ public class CharacterSelection : BaseMenu
         GameManager.Instance.characterSelection.SetActive(false);
         GameManager.Instance.ai = false;
         GameManager.Instance.multiplayer = false;
-        FieldOfView.FindObjectOfType<FieldOfView>().F2();
+        FieldOfView.FindObjectOfType<FieldOfView>().SetMenuView();
     }
 
 

@@ -9,13 +9,13 @@ public class FieldOfView : MonoBehaviour
     public float gameView, menuView;
 
     // Called on entering a mode.
-    public void F1()
+    public void SetGameView()
     {
         GetComponent<Camera>().fieldOfView = gameView;
     }
 
     // Called on going back to the menu.
-    public void F2()
+    public void SetMenuView()
     {
         GetComponent<Camera>().fieldOfView = menuView;
     }

@@ -79,7 +79,7 @@ public class MainMenu : BaseMenu
         {
             ConsoliAds.Instance.ShowInterstitial(2);
         }
-        FieldOfView.FindObjectOfType<FieldOfView>().F1();
+        FieldOfView.FindObjectOfType<FieldOfView>().SetGameView();
     }
 
     public void RateUsBtnCallBack()

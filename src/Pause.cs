@@ -77,7 +77,7 @@ public class Pause : BaseMenu
         GameManager.Instance.onlineBoard.SetActive(false);
         // Brings back the menu backdrop, as MainMenu.Start does.
         GameManager.Instance.aiBoard.SetActive(true);
-        FieldOfView.FindObjectOfType<FieldOfView>().F2();
+        FieldOfView.FindObjectOfType<FieldOfView>().SetMenuView();
     }
 
     public void RestartClicked()

@@ -33,7 +33,6 @@ public class AIGameplay : BaseMenu
     public Button strike;
     public AIStriker offlineStriker;
     private float position;
-    private Vector3 tempPos;
 
 
     public GameObject[] piecesOnBoard;
@@ -429,8 +428,7 @@ public class AIGameplay : BaseMenu
         position = Random.Range(-1.36f, 1.36f);
 
         Vector3 pos = new Vector3(position * -1.0f, offlineStriker.transform.position.y, offlineStriker.transform.position.z);
-        tempPos = offlineStriker.transform.rotation.eulerAngles;
-        offlineStriker.transform.rotation = Quaternion.Euler(tempPos);
+        offlineStriker.transform.rotation = Quaternion.Euler(offlineStriker.transform.rotation.eulerAngles);
 
    
         StartCoroutine(MoveToPosition(offlineStriker.transform, pos, 1.0f));
